@@ -178,7 +178,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.OnInitializeSuccess:   //初期化完了した時に実行したい場合
 			break;
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.OnShowADStart:      // 広告を開始した時
-			this.audio.Pause(time: 0.5f, include: true);
+			this.audio.Pause(time: 0.5f, fade: true);
 			this.audio.RandStop();
 			break;
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.OnMovieFinish:      // 動画が最後まで再生完了した時
@@ -215,7 +215,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 		case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.OnInitializeSuccess:   //初期化完了した時に実行したい場合
 			break;
 		case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.OnShowADStart:      // 広告を開始した時
-			this.audio.Pause(time: 0.5f, include: true);
+			this.audio.Pause(time: 0.5f, fade: true);
 			this.audio.RandStop();
 			break;
 		case AdfurikunMovieInterstitialUtility.ADF_MovieStatus.OnMovieFinish:      // 動画が最後まで再生完了した時
@@ -238,12 +238,12 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 	}
 
 	public void Finish(int count = 1) {
-		this.audio.Restart(time: 0.5f, include: true);
+		this.audio.Restart(time: 0.5f, fade: true);
 		this.audio.RandStart();
 		Screen.orientation = ScreenOrientation.Portrait;
 		
 		if (!this.result) {
-			this.message.AddMessage("動画再生が完了しませんでした。", time: 1f);
+			this.message.AddMessage("動画再生が完了しませんでした。", wait: 1f);
 			switch (this.target) {
 			case AdType.Continue:
 				this.manager.State.ChangeState(new InGameStateGameOver());
@@ -262,7 +262,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 			user.TryRevive();
 			this.playerUnit.Refresh();
 			this.manager.State.ChangeState(new InGameStatePlayerTurn());
-			message.AddMessage("コンテニュー。HPが最大回復。", time: 1f);
+			message.AddMessage("コンテニュー。HPが最大回復。", wait: 1f);
 			break;
 		
 		case AdType.Alchemy: {

@@ -9,7 +9,7 @@ public class InGameState : IState
     public PlayerUnit playerUnit { get { return manager.PlayerUnit; } }
     public User user { get { return playerUnit.data; } }
     public EnemyUnit enemyUnit { get { return manager.EnemyUnit; } }
-    public Enemy enemy { get { return enemyUnit.data; } }
+    public App.Model.User.Enemy enemy { get { return enemyUnit.data; } }
     public InGameMessage message { get { return manager.Message; } }
     public AudioManager audio { get { return SingletonMonoBehaviour<AudioManager>.GetInstance(); } }
     public AdManager ad { get { return SingletonMonoBehaviour<AdManager>.GetInstance(); } }

@@ -59,6 +59,7 @@ public class InGameStateControl : InGameState
                 break;
             
             case "SaveButton":
+                gameManager.saveData.user = user;
                 gameManager.Save();
                 break;
             

@@ -37,7 +37,7 @@ public class InGameStateInit : InGameState
         }
 
         bool updated = false;
-        foreach(var item in PurchaseItem.list)
+        foreach(var item in PurchaseItems.list)
         {
             if( gameManager.saveData.HasPurchaseId(item.id) || ! item.added ) continue;
             gameManager.saveData.AddPurchaseId( item.id );

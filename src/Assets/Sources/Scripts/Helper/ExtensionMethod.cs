@@ -207,4 +207,19 @@ public static class ExtensionMethod
 	{
 		return list[list.Count - 1];
 	}
+
+	/// <summary>
+	/// リストをその場でシャッフルします。
+	/// </summary>
+	public static void Shuffle<T>(this List<T> list)
+	{
+		var random = new System.Random();
+		for (int i = list.Count - 1; i > 0; i--)
+		{
+			int j = random.Next(i + 1);
+			T tmp = list[i];
+			list[i] = list[j];
+			list[j] = tmp;
+		}
+	}
 }

@@ -158,7 +158,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	/// </summary>
 	/// <param name="fade"></param>
 	/// <param name="time"></param>
-	public void Change(MusicType type, bool fade = true, float time = 0.5f)
+	public void Change(MusicType type, bool isFade = true, float time = 0.5f)
 	{
 		//同曲である場合は、中断
 		if (main.clip == musicClips[(int)type])
@@ -167,7 +167,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 		}
 
 		//フェードもしくはポーズ制御ありの場合
-		if (main.clip != null && (fade || isPousing))
+		if (main.clip != null && (isFade || isPousing))
 		{
 			StartCoroutine(ChangeFade(type, time));
 			return;
@@ -214,7 +214,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 		Change(type, false, 0.5f);
 	}
 
-	public void SE(SEType type, bool fade = true, float time = 0.1f)
+	public void SE(SEType type, bool isFade = true, float time = 0.1f)
 	{
 		//同時に流すもの（許可リスト）
 		SEType result = tapList.Find(x => x == type);
@@ -227,7 +227,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 			tap.Play();
 		}
 		//フェードアウトが許可されている場合
-		else if (fade && se.isPlaying)
+		else if (isFade && se.isPlaying)
 		{
 			StartCoroutine(SEFade(type, time));
 		}

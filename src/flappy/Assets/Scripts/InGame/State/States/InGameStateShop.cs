@@ -33,7 +33,7 @@ public class InGameStateShop : InGameState {
 
         case "ShopReturnButton":
             SingletonMonoBehaviour<ShopManager>.GetInstance().locked = false;
-            ad.Play(AdType.ChangeShop);
+            ad.PlayInterstitial(AdType.ChangeShop);
             manager.InputEnable = false;
             manager.State.ChangeState (new InGameStateProgress ());
             break;

@@ -1,0 +1,7 @@
+/// <summary>
+/// Androidのパーミッション(android.permission.名前)
+/// </summary>
+public enum AndroidPermission
+{
+	WRITE_EXTERNAL_STORAGE,
+}

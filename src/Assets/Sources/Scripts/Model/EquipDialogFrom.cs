@@ -1,0 +1,9 @@
+/// <summary>
+/// 装備ダイアログの呼び出し元
+/// </summary>
+public enum EquipDialogFrom
+{
+	BUY,
+	DROP,
+	ALCHEMY,
+}

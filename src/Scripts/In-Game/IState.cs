@@ -1,0 +1,9 @@
+/// <summary>
+/// 状態
+/// </summary>
+public interface IState
+{
+	void Enter();
+	void Leave();
+	void Update();
+}
