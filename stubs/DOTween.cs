@@ -30,7 +30,7 @@ namespace DG.Tweening
 		internal void Tick()
 		{
 			if (target == null) { active = false; return; }
-			double elapsed = Time.time - start;
+			double elapsed = UnityEngine.Engine.time - start;
 			int loop = duration <= 0f ? loops - 1 : (int)(elapsed / duration);
 			float p = duration <= 0f ? 1f : (float)(elapsed / duration - loop);
 			if (loop >= loops) { loop = loops - 1; p = 1f; active = false; }
@@ -55,7 +55,7 @@ namespace DG.Tweening
 
 		internal static Tweener Add(UnityEngine.Object target, float duration, Action<float> apply)
 		{
-			var tween = new Tweener { target = target, duration = duration, apply = apply, start = Time.time };
+			var tween = new Tweener { target = target, duration = duration, apply = apply, start = UnityEngine.Engine.time };
 			tweens.Add(tween);
 			return tween;
 		}

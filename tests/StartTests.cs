@@ -1,4 +1,3 @@
-using App.Model.User;
 using Xunit;
 
 public class StartTests
@@ -7,11 +6,12 @@ public class StartTests
 	public void NewGameReachesTheWalkWithTheNewPlayer()
 	{
 		var user = Game.NewGame();
-		Assert.Equal("InGame", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("InGame", UnityEngine.Application.loadedLevelName);
 		Assert.Equal("ソフィア", user.name);
-		Assert.Equal(20, user.hp);
-		Assert.Equal(10, user.coin);
+		Assert.Equal(new[] { 20, 20, 10, 1, 1 }, new[] { user.hp, user.hpMax, user.coin, user.stage_id, user.prg });
 		Assert.Equal(new[] { 1, 2, 3 }, user.materials.list.ConvertAll(m => m.id));
 		Assert.Equal("InGameStateProgress", Game.State);
+		Assert.Contains("ソフィア  Lv1", Game.Text("Status"));
+		Assert.Equal("銀貨 10枚", Game.Text("ProgressMenu/Coin"));
 	}
 }

@@ -82,7 +82,11 @@ namespace UnityEngine
 			return mounted ? new JavaFile(AndroidDevice.root, "sdcard", "Android", "data", Application.identifier, "cache") : null;
 		}
 
-		public int checkSelfPermission(string permission) { return Check(permission); }
+		public int checkSelfPermission(string permission)
+		{
+			if (AndroidDevice.sdkInt < 23) throw new MissingMethodException("checkSelfPermission is not on API " + AndroidDevice.sdkInt);
+			return Check(permission);
+		}
 
 		public JavaPackageManager getPackageManager() { return new JavaPackageManager(); }
 	}

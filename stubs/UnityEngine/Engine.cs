@@ -100,15 +100,17 @@ namespace UnityEngine
 			foreach (var s in scenes.ToList()) Unload(s);
 			foreach (var root in dontDestroy.roots.ToList()) DestroyNow(root);
 			activeScene = null;
+			time = 0;
+			frameCount = 0;
 			coroutines.Clear(); timers.Clear(); pendingLoads.Clear(); destroyQueue.Clear(); errors.Clear();
 			sceneBuilders.Clear(); resourceBuilders.Clear(); resources.Clear();
 			DG.Tweening.DOTween.KillAll();
 		}
 
-		/// Every live game object, scene by scene, in hierarchy order.
+		/// Every live game object, scene by scene (the objects kept across loads first), in hierarchy order.
 		public static IEnumerable<GameObject> Hierarchy()
 		{
-			foreach (var s in scenes.Concat(new[] { dontDestroy }).ToList())
+			foreach (var s in new[] { dontDestroy }.Concat(scenes).ToList())
 				foreach (var root in s.roots.ToList())
 					foreach (var go in Subtree(root)) yield return go;
 		}

@@ -40,7 +40,7 @@ namespace App.Model.Master {
             int base_ratio = 0;
             foreach( T obj in list ){
                 base_ratio += obj.ratio;
-                if( base_ratio >= ratio ){
+                if( base_ratio > ratio ){
                     return obj;
                 }
             }
@@ -48,7 +48,7 @@ namespace App.Model.Master {
         }
         public static bool Lot( int target, int min=0, int max=100 ){
             int res = Rand( min, max );
-            return res <= target;
+            return res < target;
         }
         public static int Rand( int min=0, int max=100 ){
             System.Random rnd = new System.Random();

@@ -86,6 +86,17 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
 	}
 
 	public void CacheClear()
-	{	
+	{
+		try
+		{
+			if (Directory.Exists(ResourceManager.CachePath))
+			{
+				Directory.Delete(ResourceManager.CachePath, true);
+			}
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 	}
 }

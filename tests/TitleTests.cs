@@ -1,0 +1,120 @@
+using System.IO;
+using App.Model.Master;
+using UnityEngine;
+using Xunit;
+
+public class TitleTests
+{
+	[Fact]
+	public void StartMakesTheCommonPrefabLoadsTheTablesAndHidesContinueWithoutASave()
+	{
+		Game.Start();
+		Assert.NotNull(Game.Get<GameManager>());
+		Assert.Equal(2, BaseList<Stage>.list.Count);
+		Assert.False(Game.Shown("Loading"));
+		Assert.False(Game.Shown("BookButton"));
+		Game.Tap("TitleMenu.OnClick StartButton");
+		Assert.False(Game.Shown("ContinueButton"));
+		Assert.Equal(Util.IsDebug, Game.Shown("DebugButton"));
+	}
+
+	class Row : Base { }
+	class Late : Base { }
+
+	[Fact]
+	public void TheFileStoreIsAskedAgainUpToFiveTimes()
+	{
+		Game.Start();
+		var folder = Directory.CreateTempSubdirectory().FullName;
+		var store = new GameObject("Store");
+		store.SetActive(false);
+		store.AddComponent<NCMB.NCMBSettings>().filesFolder = folder;
+		store.SetActive(true);
+		int inited = Init.Inited;
+
+		BaseList<Row>.FetchFile();
+		BaseList<Late>.FetchFile();
+		Engine.Run(Engine.FrameTime * 2);
+		File.WriteAllText(Path.Combine(folder, "Row.csv"), "id\tname\n7\t薬草\n");
+		Engine.Run(Engine.FrameTime * 8);
+		File.WriteAllText(Path.Combine(folder, "Late.csv"), "id\n1\n");
+		Engine.Run(1f);
+
+		Assert.True(BaseList<Row>.inited);
+		Assert.Equal("薬草", BaseList<Row>.FindBy("id", 7).Get<string>("name"));
+		Assert.False(BaseList<Late>.inited);
+		Assert.Equal(inited + 1, Init.Inited);
+		Init.Inited = inited;
+	}
+
+	[Fact]
+	public void MenusOpenAndCloseAndWebLogsTheAddress()
+	{
+		Game.Start();
+		Game.Tap("TitleMenu.OnClick OtherButton", "TitleMenu.OnClick HowToButton");
+		Assert.True(Game.Shown("HowTo"));
+		Assert.False(Game.Shown("TopMenu"));
+		Game.Tap("TitleMenu.OnClick HowToCloseButton", "TitleMenu.OnClick CreditButton");
+		Assert.False(Game.Shown("HowTo"));
+		Assert.True(Game.Shown("Credit"));
+		Game.Tap("TitleMenu.OnClick CreditCloseButton", "TitleMenu.OnClick WebButton", "TitleMenu.OnClick OtherReturnButton");
+		Assert.Contains("OpenURL: http://studio.example/game/app", Game.Logs);
+		Assert.False(Game.Shown("Credit"));
+		Game.Tap("TitleMenu.OnClick StartButton", "TitleMenu.OnClick StartReturnButton");
+		Assert.True(Game.Shown("TopMenu"));
+		Assert.False(Game.Shown("StartMenu"));
+	}
+
+	[Fact]
+	public void ContinueRestoresTheSavedPlayerAndBookLoadsBook()
+	{
+		var folder = Directory.CreateTempSubdirectory().FullName;
+		var user = Game.NewGame(folder);
+		user.prg = 7; user.lv = 3; user.hp = 9; user.coin = 33; user.weapon_id = 3; user.armor_id = 2;
+		user.materials.Add(4, 2);
+		Assert.True(user.TryAlchemy(Alchemys.CreateGroup(3), Select(1), Select(2)));
+		Game.Enter(new InGameStateControl());
+		Game.Tap("InGameMenu.OnClick SaveButton");
+
+		Game.Start(folder);
+		Game.Tap("TitleMenu.OnClick StartButton", "TitleMenu.OnClick ContinueButton");
+		var loaded = Game.User;
+		Assert.NotSame(user, loaded);
+		Assert.Equal(new[] { 7, 3, 9, 31, 3, 2 }, new[] { loaded.prg, loaded.lv, loaded.hp, loaded.coin, loaded.weapon_id, loaded.armor_id });
+		Assert.Equal(new[] { 3, 4 }, loaded.materials.list.ConvertAll(m => m.id));
+		Assert.Equal(user.alchemy_end_time, loaded.alchemy_end_time);
+		Assert.Equal(user.alchemy_id, loaded.alchemy_id);
+
+		Game.Start(folder);
+		Game.Tap("TitleMenu.OnClick BookButton");
+		Assert.Equal("Book", Application.loadedLevelName);
+	}
+
+	static AlchemySelectItem Select(int id)
+	{
+		var go = new GameObject("Select");
+		var item = go.AddComponent<AlchemyItem>();
+		item.item = Game.User.materials.Find(id);
+		item.num = 1;
+		var select = go.AddComponent<AlchemySelectItem>();
+		select.selectedItem = item;
+		return select;
+	}
+
+	[Fact]
+	public void DebugPlayStartsAtTheTypedStageLevelAndEquipmentAndIgnoresAnEmptyField()
+	{
+		Game.Start();
+		DebugPlayData.armorId = 2;
+		try
+		{
+			Game.Tap("TitleMenu.OnClick StartButton", "TitleMenu.OnClick DebugButton",
+				"type StageInput 2", "type LvInput 4", "type WeaponInput 3", "type ArmorInput",
+				"DebugPlay.StageId", "DebugPlay.Level", "DebugPlay.WeaponId", "DebugPlay.ArmorId", "DebugPlay.OnClick");
+			var user = Game.User;
+			Assert.Equal(new[] { 2, 4, 3, 2 }, new[] { user.stage_id, user.lv, user.weapon_id, user.armor_id });
+			Assert.True(user.hpMax > 20);
+		}
+		finally { DebugPlayData.active = false; }
+	}
+}
