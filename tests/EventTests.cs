@@ -17,8 +17,8 @@ public class EventTests
 		Game.Tap("InGameMenu.OnClick HpButton", "InGameMenu.OnClick SaveButton");
 		Assert.Equal(new[] { 14, 14 }, new[] { user.base_hpMax, user.hp });
 		Assert.Contains("\"base_atk\":2", Saved(folder));
-		Game.Tap("InGameMenu.OnClick ControlReturnButton");
-		Assert.Equal("InGameStateProgress", Game.State);
+		Game.Tap("InGameMenu.OnClick ControlReturnButton", "InGameMenu.OnClick ControlButton");
+		Assert.Equal("InGameStateControl", Game.State);
 		Game.Enter(new InGameStateAlchemy());
 		Game.Tap("InGameMenu.OnClick ControlButton", "InGameMenu.OnClick ControlReturnButton");
 		Assert.Equal("InGameStateAlchemy", Game.State);
@@ -42,8 +42,8 @@ public class EventTests
 		Assert.Contains("銀貨が足りない", Game.Screen.ToString());
 		Assert.Equal(5, user.hp);
 		Game.Enter(new InGameStateInn());
-		Game.Tap("InGameMenu.OnClick InnNoButton");
-		Assert.Equal("InGameStateProgress", Game.State);
+		Game.Tap("InGameMenu.OnClick InnNoButton", "InGameMenu.OnClick StepButton");
+		Assert.Equal(2, user.prg);
 	}
 
 	[Fact]

@@ -48,6 +48,9 @@ public static class Game
 
 	public static T Get<T>() where T : Component { return Object.FindObjectOfType<T>(); }
 
+	/// The shown components of that type, in hierarchy order (as Type[i] counts them).
+	public static List<T> All<T>() { return Engine.Hierarchy().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToList(); }
+
 	/// Whether an object at the end of that path of names (Parent/Child) is shown.
 	public static bool Shown(string path) { return Engine.Hierarchy().Any(g => g.activeInHierarchy && Path(g).EndsWith("/" + path)); }
 
@@ -64,6 +67,18 @@ public static class Game
 	{
 		for (int i = 0; i < 1800 && !condition(); i++) Host.Run(Engine.FrameTime);
 		Assert.True(condition());
+	}
+
+	/// A chosen alchemy material, as AlchemyManager's selectors hold it.
+	public static AlchemySelectItem Select(User user, int id, int num)
+	{
+		var go = new GameObject("Select");
+		var item = go.AddComponent<AlchemyItem>();
+		item.item = user.materials.Find(id) ?? new Material { id = id };
+		item.num = num;
+		var select = go.AddComponent<AlchemySelectItem>();
+		select.selectedItem = item;
+		return select;
 	}
 
 	public static InGameManager Manager { get { return InGameManager.GetInstance(); } }

@@ -72,7 +72,7 @@ public class TitleTests
 		var user = Game.NewGame(folder);
 		user.prg = 7; user.lv = 3; user.hp = 9; user.coin = 33; user.weapon_id = 3; user.armor_id = 2;
 		user.materials.Add(4, 2);
-		Assert.True(user.TryAlchemy(Alchemys.CreateGroup(3), Select(1), Select(2)));
+		Assert.True(user.TryAlchemy(Alchemys.CreateGroup(3), Game.Select(user, 1, 1), Game.Select(user, 2, 1)));
 		Game.Enter(new InGameStateControl());
 		Game.Tap("InGameMenu.OnClick SaveButton");
 
@@ -88,17 +88,6 @@ public class TitleTests
 		Game.Start(folder);
 		Game.Tap("TitleMenu.OnClick BookButton");
 		Assert.Equal("Book", Application.loadedLevelName);
-	}
-
-	static AlchemySelectItem Select(int id)
-	{
-		var go = new GameObject("Select");
-		var item = go.AddComponent<AlchemyItem>();
-		item.item = Game.User.materials.Find(id);
-		item.num = 1;
-		var select = go.AddComponent<AlchemySelectItem>();
-		select.selectedItem = item;
-		return select;
 	}
 
 	[Fact]

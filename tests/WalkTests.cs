@@ -34,9 +34,10 @@ public class WalkTests
 	public void AutoWalksUntilAnEventAndAutoOffStops()
 	{
 		var user = Game.NewGame();
+		var auto = typeof(InGameMenu).GetField("autoClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		Game.Tap("InGameMenu.AutoOn StepButton");
-		Game.Until(() => Game.State != "InGameStateProgress" && Game.State != "InGameStateAlchemy");
 		Assert.True(user.prg > 1);
+		Game.Until(() => auto.GetValue(Game.Get<InGameMenu>()) == null || Game.State != "InGameStateProgress" && Game.State != "InGameStateAlchemy");
 		Game.Enter(new InGameStateProgress());
 		Game.Get<InGameMenu>().AutoOn((RectTransform)Engine.Hierarchy().First(g => g.name == "StepButton").transform);
 		Game.Tap("InGameMenu.AutoOff");

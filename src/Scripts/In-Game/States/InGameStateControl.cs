@@ -64,6 +64,7 @@ public class InGameStateControl : InGameState
                 break;
             
             case "ControlReturnButton":
+                manager.InputEnable = false;
                 switch(From)
                 {
                     case InGameMenu.Type.Alchemy:
@@ -78,8 +79,6 @@ public class InGameStateControl : InGameState
                         manager.State.ChangeState(new InGameStateProgress());
                         break;
                 }
-                
-                manager.InputEnable = false;
                 break;
         }
     }

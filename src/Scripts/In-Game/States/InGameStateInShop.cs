@@ -20,8 +20,8 @@ public class InGameStateInShop : InGameState
         switch (transform.name)
         {
             case "ShopReturnButton":
-                manager.State.ChangeState(new InGameStateShop());
                 manager.InputEnable = false;
+                manager.State.ChangeState(new InGameStateShop());
                 break;
         }
     }

@@ -30,13 +30,13 @@ public class InGameStateInn : InGameState
                 msg.AddMessage(result.message);
                 manager.StartCoroutine(msg.Wait());
 
-                manager.State.ChangeState(new InGameStateProgress());
                 manager.InputEnable = false;
+                manager.State.ChangeState(new InGameStateProgress());
                 break;
             
             case "InnNoButton":
-                manager.State.ChangeState(new InGameStateProgress());
                 manager.InputEnable = false;
+                manager.State.ChangeState(new InGameStateProgress());
                 break;
         }
     }
