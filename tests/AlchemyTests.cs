@@ -32,6 +32,7 @@ public class AlchemyTests
 		Game.Tap("AlchemyManager.Exec");
 		Assert.Contains("悪魔の囁き", Game.Text("AdDialog/Root/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton", "AdDialogManager.OnClick YesButton");
+		Assert.Contains("Igaworks.Adbrix.retention(Adplay_AlchemyCoin)", Game.Logs);
 		int coin = user.coin;
 		Game.Tap("AlchemyManager.Exec");
 		Assert.Equal(new[] { 0, 0, coin - 2 }, new[] { user.materials.Num(1), user.materials.Num(2), user.coin });

@@ -103,6 +103,7 @@ public class EventTests
 		Game.Tap("AdDialogManager.OnClick YesButton", "AdDialogManager.OnClick YesButton");
 		Assert.InRange(user.coin, 20, 30);
 		Assert.Equal("InGameStateProgress", Game.State);
+		Assert.Contains("Igaworks.Adbrix.retention(Adplay_ContinueCoin)", Game.Logs);
 	}
 
 	[Fact]

@@ -46,7 +46,7 @@ public class RulesTests
 		Assert.True(result.isLevelUp);
 		Assert.Equal(new[] { 2, 11, 14, 4 }, new[] { user.lv, user.exp, user.coin, result.dropCoin });
 		Assert.Equal("錆びた短剣", result.dropItem.name);
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < 300; i++)
 		{
 			result = new App.Model.User.Enemy(Rat(0, 0)).Lose(user);
 			Assert.Null(result.dropItem);

@@ -54,6 +54,7 @@ public class ShopTests
 		Assert.Contains("動画視聴をオススメしてきた", Game.Text("AdDialog/Root/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton");
 		Assert.InRange(user.coin, 10, 15);
+		Assert.Contains("Igaworks.Adbrix.retention(Adplay_Shop)", Game.Logs);
 		Game.Tap("AdDialogManager.OnClick YesButton");
 		user.coin = 0;
 		Game.Tap("ShopItem[0].OnClick", "ShopManager.Buy");
