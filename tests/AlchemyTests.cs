@@ -30,7 +30,7 @@ public class AlchemyTests
 
 		user.coin = 0;
 		Game.Tap("AlchemyManager.Exec");
-		Assert.Contains("悪魔の囁き", Game.Text("AdDialog/Root/Text"));
+		Assert.Contains("悪魔の囁き", Game.Text("AdWindow/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton", "AdDialogManager.OnClick YesButton");
 		Assert.Contains("Igaworks.Adbrix.retention(Adplay_AlchemyCoin)", Game.Logs);
 		int coin = user.coin;
@@ -43,7 +43,7 @@ public class AlchemyTests
 		Game.Tap("InGameMenu.OnClick AlchemyButton");
 		Assert.Matches("時間 0[01]:[0-9]{2}", Game.Text("DoingArea/RemainTime"));
 		Game.Tap("AlchemyManager.Shorting", "AdDialogManager.OnClick YesButton");
-		Assert.Equal("錬金完了までの時間が一時間短縮した", Game.Text("AdDialog/Root/Text"));
+		Assert.Equal("錬金完了までの時間が一時間短縮した", Game.Text("AdWindow/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton");
 		Assert.True(user.IsEndAlchemy);
 		Assert.True(Game.Shown("DoneArea"));
@@ -51,10 +51,10 @@ public class AlchemyTests
 		var item = user.AlchemyItem;
 		Game.Tap("AlchemyManager.ShowResult");
 		Assert.Equal(item.name, Game.Text("ResultArea/ItemName"));
-		Assert.Equal("1→" + item.point, Game.Text(item.isWeapon ? "ResultArea/Atk" : "ResultArea/Def"));
+		Assert.Equal((item.isWeapon ? user.atk : user.def) + "→" + item.point, Game.Text(item.isWeapon ? "ResultArea/Atk" : "ResultArea/Def"));
 		Game.Tap("AlchemyManager.EquipResult");
-		Assert.StartsWith(item.name + "を", Game.Text("EquipDialog/Root/Text"));
-		Assert.Contains("を錬成した。", Game.Text("EquipDialog/Root/Text"));
+		Assert.StartsWith(item.name + "を", Game.Text("EquipWindow/Text"));
+		Assert.Contains("を錬成した。", Game.Text("EquipWindow/Text"));
 		Game.Tap("EquipDialogManager.OnClick YesButton");
 		Assert.Equal(item.id, item.isWeapon ? user.weapon_id : user.armor_id);
 		Assert.False(user.IsDoingAlchemy);

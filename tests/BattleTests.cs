@@ -38,18 +38,18 @@ public class BattleTests
 		var enemy = Meet();
 		enemy.hp = 99;
 		Game.Tap("InGameMenu.OnClick SpecialAButton");
-		Assert.Contains("3倍のダメージ", Game.Text("Dialog/Root/Text"));
+		Assert.Contains("3倍のダメージ", Game.Text("DialogWindow/Text"));
 		Game.Tap("DialogManager.OnClick NoButton");
 		Assert.True(Game.Manager.InputEnable);
 		Assert.Equal(99, enemy.hp);
 		Game.Tap("InGameMenu.OnClick SpecialBButton", "DialogManager.OnClick YesButton");
 		Game.Until(() => Game.State == "InGameStatePlayerTurn" && Game.Manager.InputEnable);
-		Assert.Equal(94, enemy.hp);
+		Assert.Equal(89, enemy.hp);
 		Assert.Equal(17, user.base_hpMax);
 		user.base_hpMax = 1;
 		Game.Tap("InGameMenu.OnClick SpecialAButton", "DialogManager.OnClick YesButton");
 		Assert.Contains("最大HPが足りない", Game.Screen.ToString());
-		Assert.Equal(94, enemy.hp);
+		Assert.Equal(89, enemy.hp);
 	}
 
 	[Fact]
@@ -85,7 +85,7 @@ public class BattleTests
 		Meet();
 		user.hp = 1;
 		Game.Enter(new InGameStateEnemyTurn());
-		Assert.Contains("やられてしまった", Game.Text("AdDialog/Root/Text"));
+		Assert.Contains("やられてしまった", Game.Text("AdWindow/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton");
 		Assert.Equal(user.hpMax, user.hp);
 		Assert.Equal("InGameStatePlayerTurn", Game.State);

@@ -22,7 +22,7 @@ public class BossTests
 		Game.Tap("InGameMenu.OnClick AttackButton");
 		Game.Until(() => boss.IsDead);
 		Host.Run(10f);
-		if (Game.Shown("EquipDialog/Root")) Game.Tap("EquipDialogManager.OnClick NoButton");
+		if (Game.Shown("EquipWindow")) Game.Tap("EquipDialogManager.OnClick NoButton");
 	}
 
 	[Fact]

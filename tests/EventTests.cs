@@ -89,17 +89,17 @@ public class EventTests
 		Game.Enter(new InGameStateAdCoin());
 		Game.Tap("AdDialogManager.OnClick NoButton");
 		Assert.Equal("InGameStateProgress", Game.State);
-		for (int i = 0; i < 40 && !Game.Shown("AdDialog/Root"); i++)
+		for (int i = 0; i < 40 && !Game.Shown("AdWindow"); i++)
 		{
 			user.coin = 0;
 			Game.Enter(new InGameStateAdCoin());
-			Assert.Contains("銀貨が手に入るみたいだ", Game.Text("AdDialog/Root/Text"));
+			Assert.Contains("銀貨が手に入るみたいだ", Game.Text("AdWindow/Text"));
 			Game.Tap("AdDialogManager.OnClick YesButton");
 			Assert.InRange(user.coin, 10, 15);
-			Assert.Equal(string.Format("銀貨 {0}枚を入手した", user.coin), Game.Text("AdDialog/Root/Text"));
+			Assert.Equal(string.Format("銀貨 {0}枚を入手した", user.coin), Game.Text("AdWindow/Text"));
 			Game.Tap("AdDialogManager.OnClick YesButton");
 		}
-		Assert.Contains("連続獲得チャンス", Game.Text("AdDialog/Root/Text"));
+		Assert.Contains("連続獲得チャンス", Game.Text("AdWindow/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton", "AdDialogManager.OnClick YesButton");
 		Assert.InRange(user.coin, 20, 30);
 		Assert.Equal("InGameStateProgress", Game.State);
@@ -118,13 +118,13 @@ public class EventTests
 
 		drops.Regist(Items.Find(ItemType.Weapon, 3), () => Game.Manager.State.ChangeState(new InGameStateProgress()));
 		Game.Enter(new InGameStateDropItem());
-		Assert.Equal("鉄の剣を拾った。\n武器を変更しますか？\n\n※変更後は元に戻せません", Game.Text("EquipDialog/Root/Text"));
+		Assert.Equal("鉄の剣を拾った。\n武器を変更しますか？\n\n※変更後は元に戻せません", Game.Text("EquipWindow/Text"));
 		Game.Tap("EquipDialogManager.OnClick YesButton");
 		Assert.Equal(3, user.weapon_id);
 
 		drops.Regist(Items.Find(ItemType.Weapon, 2), () => Game.Manager.State.ChangeState(new InGameStateProgress()));
 		Game.Enter(new InGameStateDropItem());
-		Assert.Contains("今の武器より性能が悪いようだ", Game.Text("EquipDialog/Root/Text"));
+		Assert.Contains("今の武器より性能が悪いようだ", Game.Text("EquipWindow/Text"));
 		Game.Tap("EquipDialogManager.OnClick NoButton");
 		Assert.Equal(3, user.weapon_id);
 		Assert.Equal("InGameStateProgress", Game.State);

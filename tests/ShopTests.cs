@@ -22,7 +22,7 @@ public class ShopTests
 		var equip = items[e].item;
 
 		Game.Tap("ShopItem[" + m + "].OnClick", "ShopManager.Buy");
-		Assert.Equal(string.Format("{0}か。\n銀貨{1}枚だが買うか？\n所持数:{2}個", material.name, material.coin, user.materials.Num(material.id)), Game.Text("Dialog/Root/Text"));
+		Assert.Equal(string.Format("{0}か。\n銀貨{1}枚だが買うか？\n所持数:{2}個", material.name, material.coin, user.materials.Num(material.id)), Game.Text("DialogWindow/Text"));
 		int held = user.materials.Num(material.id);
 		Game.Tap("DialogManager.OnClick YesButton");
 		Assert.Equal(new[] { 100 - material.coin, held + 1 }, new[] { user.coin, user.materials.Num(material.id) });
@@ -34,8 +34,8 @@ public class ShopTests
 		Game.Tap("ShopItem[" + e + "].OnClick");
 		Assert.Equal(string.Format("{0}/{1} {2}\n銀貨{3}枚で売ってやろう", equip.name, equip.isWeapon ? "攻撃力" : "防御力", equip.point, equip.coin), Game.Text("InShopMenu/Message"));
 		Game.Tap("ShopManager.Buy");
-		Assert.StartsWith("今の" + (equip.isWeapon ? "武器" : "防具") + "より弱くなってしまうぞ", Game.Text("EquipDialog/Root/Text"));
-		Assert.Equal("所持銀貨:" + user.coin + "枚", Game.Text("EquipDialog/Root/Coin"));
+		Assert.StartsWith("今の" + (equip.isWeapon ? "武器" : "防具") + "より弱くなってしまうぞ", Game.Text("EquipWindow/Text"));
+		Assert.Equal("所持銀貨:" + user.coin + "枚", Game.Text("EquipWindow/Coin"));
 		int coin = user.coin;
 		Game.Tap("EquipDialogManager.OnClick YesButton");
 		Assert.Equal(equip.id, equip.isWeapon ? user.weapon_id : user.armor_id);
@@ -51,7 +51,7 @@ public class ShopTests
 		var first = Game.All<ShopItem>().Select(i => i.item).ToList();
 		user.coin = 0;
 		Game.Tap("ShopItem[0].OnClick", "ShopManager.Buy");
-		Assert.Contains("動画視聴をオススメしてきた", Game.Text("AdDialog/Root/Text"));
+		Assert.Contains("動画視聴をオススメしてきた", Game.Text("AdWindow/Text"));
 		Game.Tap("AdDialogManager.OnClick YesButton");
 		Assert.InRange(user.coin, 10, 15);
 		Assert.Contains("Igaworks.Adbrix.retention(Adplay_Shop)", Game.Logs);
@@ -59,7 +59,7 @@ public class ShopTests
 		user.coin = 0;
 		Game.Tap("ShopItem[0].OnClick", "ShopManager.Buy");
 		Assert.Equal("銀貨が足りないようだ", Game.Text("InShopMenu/Message"));
-		Assert.False(Game.Shown("AdDialog/Root"));
+		Assert.False(Game.Shown("AdWindow"));
 
 		Game.Tap("InGameMenu.OnClick ShopReturnButton");
 		Assert.Equal("InGameStateShop", Game.State);

@@ -22,20 +22,20 @@ public class StoreAndAdTests
 			Game.Tap("PurchaseManager.Open");
 			AppC.ItemStore.SetItemCount("item_hp_up", 1);
 			Game.Tap("InGameMenu.OnClick CoinButton");
-			Assert.Equal("命の聖杯を購入しました", Game.Text("AdDialog/Root/Text"));
+			Assert.Equal("命の聖杯を購入しました", Game.Text("AdWindow/Text"));
 			Assert.Contains("Igaworks.Adbrix.purchase(1, item_hp_up, 命の聖杯, 1200, 1, KR_KRW, HP_UP)", Game.Logs);
 			Assert.Equal(30, user.hpMax);
 			Assert.Contains("\"purchaseIds\":[1]", File.ReadAllText(Path.Combine(folder, "GameSaveData.json")));
 			Game.Tap("AdDialogManager.OnClick YesButton", "PurchaseManager.Open");
 			AppC.ItemStore.SetItemCount("item_atk_up", 1);
 			Host.Run(10f);
-			Assert.Equal(4, user.atk);
+			Assert.Equal(5, user.atk);
 			Game.Tap("AdDialogManager.OnClick YesButton", "PurchaseManager.Open", "InGameMenu.OnClick CoinButton");
 			Assert.Equal(new List<int> { 1, 2 }, save.purchaseIds);
 
 			AppC.ItemStore.SetItemCount("item_def_up", 1);
 			user = Game.NewGame(folder);
-			Assert.Equal(new[] { 30, 4, 4 }, new[] { user.hpMax, user.atk, user.def });
+			Assert.Equal(new[] { 30, 5, 4 }, new[] { user.hpMax, user.atk, user.def });
 		}
 		finally
 		{
@@ -106,15 +106,15 @@ public class StoreAndAdTests
 		var answers = new List<DialogResult>();
 		dialogs.Open(new DialogDescription { text = "一つ目", onComplete = r => { answers.Add(r); dialogs.Close(); } });
 		dialogs.Open(new DialogDescription { text = "二つ目", title = "結果", yesOnly = true, onComplete = r => { answers.Add(r); dialogs.Close(); } });
-		Assert.Equal(new[] { "広告", "一つ目" }, new[] { Game.Text("AdDialog/Root/Title"), Game.Text("AdDialog/Root/Text") });
-		Assert.True(Game.Shown("Root/YesNo"));
-		Assert.False(Game.Shown("Root/Yes"));
+		Assert.Equal(new[] { "広告", "一つ目" }, new[] { Game.Text("AdWindow/Title"), Game.Text("AdWindow/Text") });
+		Assert.True(Game.Shown("AdWindow/YesNo"));
+		Assert.False(Game.Shown("AdWindow/Yes"));
 		Game.Tap("AdDialogManager.OnClick NoButton");
-		Assert.Equal(new[] { "結果", "二つ目" }, new[] { Game.Text("AdDialog/Root/Title"), Game.Text("AdDialog/Root/Text") });
-		Assert.True(Game.Shown("Root/Yes"));
+		Assert.Equal(new[] { "結果", "二つ目" }, new[] { Game.Text("AdWindow/Title"), Game.Text("AdWindow/Text") });
+		Assert.True(Game.Shown("AdWindow/Yes"));
 		Game.Tap("AdDialogManager.OnClick YesButton");
 		Assert.Equal(new[] { DialogResult.No, DialogResult.Yes }, answers);
-		Assert.False(Game.Shown("AdDialog/Root"));
+		Assert.False(Game.Shown("AdWindow"));
 	}
 
 	[Fact]
@@ -124,8 +124,8 @@ public class StoreAndAdTests
 		user.base_def = 1;
 		EquipDialogManager.ins.Open(new EquipDialogDescription { user = user, type = ItemType.Armor, before = user.Armor, after = Items.Find(ItemType.Armor, 3), from = EquipDialogFrom.ALCHEMY });
 		Host.Run(0.1f);
-		Assert.Equal("鎖帷子を錬成した。\n防具を変更しますか？\n\n※変更後は元に戻せません", Game.Text("EquipDialog/Root/Text"));
-		Assert.Equal(new[] { "2", "6" }, new[] { Game.Text("Root/ParamBefore"), Game.Text("Root/ParamAfter") });
-		Assert.Contains("image Root/After: armor/armor_03", Game.Screen.ToString());
+		Assert.Equal("鎖帷子を錬成した。\n防具を変更しますか？\n\n※変更後は元に戻せません", Game.Text("EquipWindow/Text"));
+		Assert.Equal(new[] { "2", "6" }, new[] { Game.Text("EquipWindow/ParamBefore"), Game.Text("EquipWindow/ParamAfter") });
+		Assert.Contains("image EquipWindow/After: armor/armor_03", Game.Screen.ToString());
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using App.Model.Master;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,25 @@ public class TitleTests
 		Game.Tap("TitleMenu.OnClick StartButton");
 		Assert.False(Game.Shown("ContinueButton"));
 		Assert.Equal(Util.IsDebug, Game.Shown("DebugButton"));
+	}
+
+	[Fact]
+	public void LoadingAnimatesAndTapsWaitUntilAllFourteenTablesAreIn()
+	{
+		Game.Start();
+		Init.Inited = 13;
+		try
+		{
+			Host.Start();
+			Game.Tap("TitleMenu.OnClick StartButton");
+			Assert.False(Game.Shown("StartMenu"));
+			var texts = new System.Collections.Generic.HashSet<string>();
+			for (int i = 0; i < 4; i++, Engine.Run(1f)) texts.Add(Game.Text("Loading/LoadingText"));
+			Assert.Equal(new[] { "", ".", "..", "..." }, texts.OrderBy(t => t));
+		}
+		finally { Init.Inited = 14; }
+		Host.Run(0.1f);
+		Assert.False(Game.Shown("Loading"));
 	}
 
 	class Row : Base { }
