@@ -40,6 +40,15 @@ public static class Game
 		return User;
 	}
 
+	/// A new player outside the walk, with the master data and the common prefab there.
+	public static User NewUser()
+	{
+		Start();
+		var user = new User();
+		user.UpdatePurchaseSummary();
+		return user;
+	}
+
 	public static void Tap(params string[] lines)
 	{
 		foreach (var line in lines) Host.Do(line);

@@ -5,18 +5,10 @@ using Xunit;
 
 public class PurchaseAndAlchemyRulesTests
 {
-	static User NewUser()
-	{
-		Game.Start();
-		var user = new User();
-		user.UpdatePurchaseSummary();
-		return user;
-	}
-
 	[Fact]
 	public void BuyingRefusesShortCoinsAddsAMaterialOrChangesTheEquipment()
 	{
-		var user = NewUser();
+		var user = Game.NewUser();
 		var sword = Items.Find(ItemType.Weapon, 3);
 		var result = user.BuyItem(sword);
 		Assert.Equal("銀貨が足りないようだ", result.message);
@@ -30,7 +22,7 @@ public class PurchaseAndAlchemyRulesTests
 	[Fact]
 	public void AlchemyNeedsItsCoinsAndMaterialsAndEndsOnTheClock()
 	{
-		var user = NewUser();
+		var user = Game.NewUser();
 		var group = Alchemys.CreateGroup(5);
 		Assert.Equal(new[] { 5, 6 }, group.list.ConvertAll(a => a.id));
 		Assert.Equal(180, group.param.time);

@@ -6,14 +6,6 @@ using Xunit;
 
 public class RulesTests
 {
-	static User NewUser()
-	{
-		Game.Start();
-		var user = new User();
-		user.UpdatePurchaseSummary();
-		return user;
-	}
-
 	static StageEnemy Rat(int itemRatio, int coinRatio)
 	{
 		var row = new StageEnemy();
@@ -26,7 +18,7 @@ public class RulesTests
 	[Fact]
 	public void DamageIsAttackLessDefenceAtLeastOneWhenMultipliedAndHpStopsAtZero()
 	{
-		var user = NewUser();
+		var user = Game.NewUser();
 		Assert.Equal(4, user.Damage(5));
 		var light = Enumerable.Range(0, 60).Select(_ => user.Damage(1)).Distinct().OrderBy(d => d);
 		Assert.Equal(new[] { 0, 1 }, light);
@@ -39,7 +31,7 @@ public class RulesTests
 	[Fact]
 	public void ABeatenEnemyGivesExpALevelAndItsDropsByTheirRatios()
 	{
-		var user = NewUser();
+		var user = Game.NewUser();
 		user.exp = 8;
 		var result = new App.Model.User.Enemy(Rat(100, 100)).Lose(user);
 		Assert.Equal(new[] { "大ネズミ を倒した。", "経験値 3 獲得。" }, result.message.Take(2));
@@ -58,7 +50,7 @@ public class RulesTests
 	[Fact]
 	public void TheWalksEventsLeaveAlchemyOutWhileOneRuns()
 	{
-		var stage = NewUser().MasterStage;
+		var stage = Game.NewUser().MasterStage;
 		var all = Enumerable.Range(0, 600).Select(_ => stage.LotEvent(true)).ToList();
 		var without = Enumerable.Range(0, 600).Select(_ => stage.LotEvent(false)).ToList();
 		Assert.Equal(9, all.Distinct().Count());
@@ -69,7 +61,7 @@ public class RulesTests
 	[Fact]
 	public void ProgressStopsAtTheBossGoesBackToOneAndTheLastStageRepeats()
 	{
-		var user = NewUser();
+		var user = Game.NewUser();
 		user.prg = 19;
 		Assert.False(user.NextStage());
 		user.StepProgress();
@@ -91,7 +83,7 @@ public class RulesTests
 	[Fact]
 	public void LevelsRiseOneACallWithTheirHpAndReviveOnlyOnce()
 	{
-		var user = NewUser();
+		var user = Game.NewUser();
 		user.exp = 30;
 		Assert.True(user.TryLevelUp().result);
 		Assert.Equal(2, user.lv);

@@ -86,7 +86,7 @@ public class ResourceManager : SingletonMonoBehaviour<ResourceManager>
 	}
 
 	public void CacheClear()
-	{
+	{	
 		try
 		{
 			if (Directory.Exists(ResourceManager.CachePath))
