@@ -23,8 +23,6 @@ namespace DG.Tweening
 		internal double start;
 		internal bool active = true;
 
-		public bool IsComplete() { return !active; }
-
 		public CustomYieldInstruction WaitForCompletion() { return new Completion(this); }
 
 		internal void Tick()

@@ -19,7 +19,7 @@ namespace IgaworksUnityAOS
 
 		public static class Adbrix
 		{
-			public enum Currency { KR_KRW, US_USD, JP_JPY }
+			public enum Currency { KR_KRW }
 
 			public static void firstTimeExperience(string name) { Send("Adbrix.firstTimeExperience", name); }
 

@@ -37,6 +37,11 @@ public class BattleTests
 		var user = Game.NewGame();
 		var enemy = Meet();
 		enemy.hp = 99;
+		user.hp = 10;
+		Game.Tap("InGameMenu.OnClick CoinButton");
+		Assert.Equal(9, user.coin);
+		Assert.Contains(enemy.name + " の攻撃", Game.Screen.ToString());
+		Assert.Equal("InGameStatePlayerTurn", Game.State);
 		Game.Tap("InGameMenu.OnClick SpecialAButton");
 		Assert.Contains("3倍のダメージ", Game.Text("DialogWindow/Text"));
 		Game.Tap("DialogManager.OnClick NoButton");

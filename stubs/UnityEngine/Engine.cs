@@ -497,8 +497,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public class ResourceRequest : AsyncOperation
@@ -512,16 +510,12 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Engine.LoadResource(path, typeof(T)); }
 
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync<Object>(path); }
-
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object
 		{
 			var request = new ResourceRequest();
 			Engine.After(0f, () => { request.asset = Load<T>(path); request.isDone = true; });
 			return request;
 		}
-
-		public static Object[] LoadAll(string path) { return LoadAll<Object>(path); }
 
 		public static T[] LoadAll<T>(string path) where T : Object { return Engine.LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 	}

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -75,9 +74,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.time; } }
 
-		public static float deltaTime { get { return Engine.FrameTime; } }
-
-		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public static class AudioSettings
@@ -85,7 +81,7 @@ namespace UnityEngine
 		public static double dspTime { get { return Engine.time; } }
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Error, Log, Exception }
 
 	public static class Debug
 	{
@@ -103,8 +99,6 @@ namespace UnityEngine
 
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
-		public static void LogWarning(object message) { Application.Write(LogType.Warning, message.ToString(), string.Empty); }
-
 		public static void LogError(object message)
 		{
 			Engine.errors.Add(message.ToString());
@@ -118,7 +112,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Unknown, Portrait }
 
 	public static class Screen
 	{
