@@ -1,3 +1,4 @@
+using System.Linq;
 using App.Model.Master;
 using Xunit;
 
@@ -10,14 +11,25 @@ public class AlchemyTests
 		Game.Tap("AlchemyManager.SelectEnd");
 	}
 
+	/// Walks with the first stage's event table made alchemy-only, so that each step meets the workshop.
+	static void AlchemyOnly(System.Action walk)
+	{
+		var table = StageEvents.FindBy<int>("id", 1).table;
+		var rows = table.ToList();
+		table.RemoveAll(row => row.type != StageEventType.Alchemy);
+		try { walk(); }
+		finally { table.Clear(); table.AddRange(rows); }
+	}
+
 	[Fact]
-	public void TwoMaterialsMakeAnItemAfterItsTimeWhichAnAdShortens()
+	public void TwoMaterialsMakeAnItemAfterItsTimeWhichAnAdShortens() { AlchemyOnly(MakeShortenAndEquip); }
+
+	static void MakeShortenAndEquip()
 	{
 		var user = Game.NewGame();
 		user.materials.Add(4, 5);
 		user.materials.Add(5, 9);
-		Game.Enter(new InGameStateAlchemy());
-		Game.Tap("InGameMenu.OnClick AlchemyButton");
+		Game.Tap("InGameMenu.OnClick StepButton", "InGameMenu.OnClick AlchemyButton");
 		Choose(0, 4, 6);
 		Assert.Equal("月光石\n5個", Game.Text("Item1/Text"));
 		Choose(1, 3, 6);
@@ -39,8 +51,7 @@ public class AlchemyTests
 		Assert.Contains(user.Alchemy, group.list);
 		Assert.Equal("InGameStateProgress", Game.State);
 
-		Game.Enter(new InGameStateAlchemy());
-		Game.Tap("InGameMenu.OnClick AlchemyButton");
+		Game.Tap("InGameMenu.OnClick StepButton", "InGameMenu.OnClick AlchemyButton");
 		Assert.Matches("時間 0[01]:[0-9]{2}", Game.Text("DoingArea/RemainTime"));
 		Game.Tap("AlchemyManager.Shorting", "AdDialogManager.OnClick YesButton");
 		Assert.Equal("錬金完了までの時間が一時間短縮した", Game.Text("AdWindow/Text"));
@@ -62,14 +73,15 @@ public class AlchemyTests
 	}
 
 	[Fact]
-	public void AFinishedAlchemyCanBeScrappedForItsMaterials()
+	public void AFinishedAlchemyCanBeScrappedForItsMaterials() { AlchemyOnly(Scrap); }
+
+	static void Scrap()
 	{
 		var user = Game.NewGame();
 		user.alchemy_id = 17;
 		user.alchemy_end_time = (Util.GetTimeStamp() - 1).ToString();
 		user.coin = 4;
-		Game.Enter(new InGameStateAlchemy());
-		Game.Tap("InGameMenu.OnClick AlchemyButton", "AlchemyManager.ShowResult", "AlchemyManager.TryScrap");
+		Game.Tap("InGameMenu.OnClick StepButton", "InGameMenu.OnClick AlchemyButton", "AlchemyManager.ShowResult", "AlchemyManager.TryScrap");
 		Assert.Contains("解体するための銀貨が足りない", Game.Screen.ToString());
 		user.coin = 5;
 		Game.Tap("AlchemyManager.TryScrap");

@@ -48,14 +48,11 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void TheWalksEventsLeaveAlchemyOutWhileOneRuns()
+	public void TheWalkDrawsEveryEventOfItsStagesTable()
 	{
 		var stage = Game.NewUser().MasterStage;
-		var all = Enumerable.Range(0, 600).Select(_ => stage.LotEvent(true)).ToList();
-		var without = Enumerable.Range(0, 600).Select(_ => stage.LotEvent(false)).ToList();
+		var all = Enumerable.Range(0, 600).Select(_ => stage.LotEvent()).ToList();
 		Assert.Equal(9, all.Distinct().Count());
-		Assert.Equal(8, without.Distinct().Count());
-		Assert.DoesNotContain(StageEventType.Alchemy, without);
 	}
 
 	[Fact]

@@ -104,7 +104,7 @@ public class InGameStateProgress : InGameState {
         if (user.IsAppearBoss) {
             manager.State.ChangeState (new InGameStateBoss ());
         } else {
-            switch (user.MasterStage.LotEvent (!user.IsDoingAlchemy)) {
+            switch (user.MasterStage.LotEvent ()) {
             case StageEventType.Enemy:
                 manager.State.ChangeState (new InGameStateBattle ());
                 break;
