@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using App.Model.Master;
+using App.Model.User;
 using Xunit;
 
-public class AlchemyTests
+public class AlchemyTests : System.IDisposable
 {
 	static void Choose(int selector, int item, int taps)
 	{
@@ -11,22 +13,24 @@ public class AlchemyTests
 		Game.Tap("AlchemyManager.SelectEnd");
 	}
 
-	/// Walks with the first stage's event table made alchemy-only, so that each step meets the workshop.
-	static void AlchemyOnly(System.Action walk)
-	{
-		var table = StageEvents.FindBy<int>("id", 1).table;
-		var rows = table.ToList();
-		table.RemoveAll(row => row.type != StageEventType.Alchemy);
-		try { walk(); }
-		finally { table.Clear(); table.AddRange(rows); }
-	}
+	List<StageEvent.LotTable> table, rows;
 
-	[Fact]
-	public void TwoMaterialsMakeAnItemAfterItsTimeWhichAnAdShortens() { AlchemyOnly(MakeShortenAndEquip); }
-
-	static void MakeShortenAndEquip()
+	/// A new game whose first stage meets only the workshop, until the test ends (the master data loads with the game).
+	User NewGame()
 	{
 		var user = Game.NewGame();
+		table = StageEvents.FindBy<int>("id", 1).table;
+		rows = table.ToList();
+		table.RemoveAll(row => row.type != StageEventType.Alchemy);
+		return user;
+	}
+
+	public void Dispose() { table.Clear(); table.AddRange(rows); }
+
+	[Fact]
+	public void TwoMaterialsMakeAnItemAfterItsTimeWhichAnAdShortens()
+	{
+		var user = NewGame();
 		user.materials.Add(4, 5);
 		user.materials.Add(5, 9);
 		Game.Tap("InGameMenu.OnClick StepButton", "InGameMenu.OnClick AlchemyButton");
@@ -73,11 +77,9 @@ public class AlchemyTests
 	}
 
 	[Fact]
-	public void AFinishedAlchemyCanBeScrappedForItsMaterials() { AlchemyOnly(Scrap); }
-
-	static void Scrap()
+	public void AFinishedAlchemyCanBeScrappedForItsMaterials()
 	{
-		var user = Game.NewGame();
+		var user = NewGame();
 		user.alchemy_id = 17;
 		user.alchemy_end_time = (Util.GetTimeStamp() - 1).ToString();
 		user.coin = 4;
