@@ -33,7 +33,7 @@ public static class Host
 		{
 			output.WriteLine("> " + line);
 			try { Do(line); }
-			catch (HostException e) { output.WriteLine("! " + e.Message); }
+			catch (Exception e) { output.WriteLine("! " + e.Message); }
 		}
 	}
 

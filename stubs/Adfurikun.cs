@@ -1,7 +1,8 @@
 // Stand-in for the Adfurikun ad SDK: no ad is shown. A movie utility is prepared a moment after
 // initialize; playing sends the SDK's status callbacks to the source object through SendMessage on
-// later frames (start, finish or — when the viewerStops setting is on — stop, then close), each as an
-// ArrayList {status, app id, ad network key}. An interstitial closes a moment after it is shown.
+// later frames (start, finish or — when the viewerStops setting is on — stop, then close; with the
+// viewerCloses setting, close alone follows start), each as an ArrayList {status, app id, ad network
+// key}. An interstitial closes a moment after it is shown.
 using System.Collections;
 using UnityEngine;
 
@@ -11,6 +12,9 @@ public abstract class AdfurikunMovieUtility : MonoBehaviour
 
 	/// Stand-in setting: the viewer stops each movie before its end.
 	public static bool viewerStops;
+
+	/// Stand-in setting: the viewer closes each movie before its end, with no finish or stop status.
+	public static bool viewerCloses;
 
 	public string appID = "stand-in";
 
@@ -31,7 +35,7 @@ public abstract class AdfurikunMovieUtility : MonoBehaviour
 		prepared = false;
 		Debug.Log("Adfurikun: " + Callback + " movie plays");
 		Send(0.1f, ADF_MovieStatus.OnShowADStart);
-		Send(1f, viewerStops ? ADF_MovieStatus.OnMovieStop : ADF_MovieStatus.OnMovieFinish);
+		if (!viewerCloses) Send(1f, viewerStops ? ADF_MovieStatus.OnMovieStop : ADF_MovieStatus.OnMovieFinish);
 		Send(1.2f, ADF_MovieStatus.OnMovieClose);
 	}
 

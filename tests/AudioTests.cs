@@ -23,8 +23,10 @@ public class AudioTests
 		Game.Get<AdManager>().PlayReward(AdType.Coin);
 		Engine.Run(1f);
 		Assert.False(audio.main.isPlaying);
-		Engine.Run(1.5f);
-		Assert.True(audio.main.isPlaying);
+		Engine.Run(0.45f);
+		Assert.True(audio.main.isPlaying); // the music plays as it fades back in
+		Assert.InRange(audio.main.volume, 0.1f, 0.7f);
+		Engine.Run(1f);
 		Assert.Equal(0.8f, audio.main.volume);
 	}
 

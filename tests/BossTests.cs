@@ -1,3 +1,4 @@
+using System.Linq;
 using App.Model.Master;
 using UnityEngine;
 using Xunit;
@@ -51,7 +52,12 @@ public class BossTests
 		var pages = Scenarios.CreateGroup(1).list;
 		Assert.Equal(pages[0].message, scenario.Text.text);
 		Assert.Equal("end/end_01_1", scenario.Image.sprite.name);
-		for (int i = 1; i < pages.Count; i++)
+		var next = (RectTransform)Engine.Hierarchy().First(g => g.name == "NextButton").transform;
+		scenario.OnClick(next);
+		scenario.OnClick(next); // a second tap while the page turns is not taken
+		Host.Run(Host.StepSeconds);
+		Assert.Equal(pages[1].message, scenario.Text.text);
+		for (int i = 2; i < pages.Count; i++)
 		{
 			Game.Tap("ScenarioManager.OnClick NextButton");
 			Assert.Equal(pages[i].message, scenario.Text.text);

@@ -89,21 +89,43 @@ public class EventTests
 		Game.Enter(new InGameStateAdCoin());
 		Game.Tap("AdDialogManager.OnClick NoButton");
 		Assert.Equal("InGameStateProgress", Game.State);
-		for (int i = 0; i < 40 && !Game.Shown("AdWindow"); i++)
+		System.Action offerAnother = () =>
 		{
-			user.coin = 0;
-			Game.Enter(new InGameStateAdCoin());
-			Assert.Contains("銀貨が手に入るみたいだ", Game.Text("AdWindow/Text"));
-			Game.Tap("AdDialogManager.OnClick YesButton");
-			Assert.InRange(user.coin, 10, 15);
-			Assert.Equal(string.Format("銀貨 {0}枚を入手した", user.coin), Game.Text("AdWindow/Text"));
-			Game.Tap("AdDialogManager.OnClick YesButton");
-		}
-		Assert.Contains("連続獲得チャンス", Game.Text("AdWindow/Text"));
+			for (int i = 0; i < 40 && !Game.Shown("AdWindow"); i++)
+			{
+				user.coin = 0;
+				Game.Enter(new InGameStateAdCoin());
+				Assert.Contains("銀貨が手に入るみたいだ", Game.Text("AdWindow/Text"));
+				Game.Tap("AdDialogManager.OnClick YesButton");
+				Assert.InRange(user.coin, 10, 15);
+				Assert.Equal(string.Format("銀貨 {0}枚を入手した", user.coin), Game.Text("AdWindow/Text"));
+				Game.Tap("AdDialogManager.OnClick YesButton");
+			}
+			Assert.Contains("連続獲得チャンス", Game.Text("AdWindow/Text"));
+		};
+		offerAnother();
 		Game.Tap("AdDialogManager.OnClick YesButton", "AdDialogManager.OnClick YesButton");
 		Assert.InRange(user.coin, 20, 30);
 		Assert.Equal("InGameStateProgress", Game.State);
 		Assert.Contains("Igaworks.Adbrix.retention(Adplay_ContinueCoin)", Game.Logs);
+
+		// a movie closed unfinished after a finished one, and a stopped chained movie, give nothing and walk on
+		int coin = user.coin;
+		try
+		{
+			AdfurikunMovieUtility.viewerCloses = true;
+			Game.Enter(new InGameStateAdCoin());
+			Game.Tap("AdDialogManager.OnClick YesButton");
+			Assert.Equal(coin, user.coin);
+			AdfurikunMovieUtility.viewerCloses = false;
+			offerAnother();
+			coin = user.coin;
+			AdfurikunMovieUtility.viewerStops = true;
+			Game.Tap("AdDialogManager.OnClick YesButton");
+		}
+		finally { AdfurikunMovieUtility.viewerCloses = AdfurikunMovieUtility.viewerStops = false; }
+		Assert.Equal(coin, user.coin);
+		Assert.Equal("InGameStateProgress", Game.State);
 	}
 
 	[Fact]

@@ -99,6 +99,8 @@ public class HelperTests
 		canvas.worldCamera = canvas.gameObject.AddComponent<Camera>();
 		((RectTransform)canvas.transform).sizeDelta = new Vector2(200, 100);
 		Assert.Equal(new Vector3(100, -50, 5), canvas.ScreenToCanvasPoint(new Vector3(720, 0, 5)));
+		canvas.worldCamera = null; // an overlay canvas: the screen's own size
+		Assert.Equal(new Vector3(0, 0, 5), canvas.ScreenToCanvasPoint(new Vector3(360, 640, 5)));
 
 		Object.DontDestroyOnLoad(parent);
 		UnityEngine.SceneManagement.SceneManager.UnloadScene(Active);
@@ -141,7 +143,7 @@ public class HelperTests
 		{
 			Device(23, 21, "removed");
 			Assert.Equal(new[] { 23, 21 }, new[] { AndroidUtil.apiLevel, AndroidUtil.targetSdkVersion });
-			Assert.True(AndroidUtil.writeableExternalStorage && AndroidUtil.readableExternalStorage);
+			Assert.False(AndroidUtil.writeableExternalStorage || AndroidUtil.readableExternalStorage);
 			Assert.False(AndroidUtil.checkSelfPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE));
 			Device(18, 18, "mounted", write);
 			Assert.Equal(new[] { "data/ID/files", "data/ID/cache", "sdcard/Android/data/ID/files", "sdcard/Android/data/ID/cache" },

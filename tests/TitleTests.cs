@@ -118,10 +118,10 @@ public class TitleTests
 		try
 		{
 			Game.Tap("TitleMenu.OnClick StartButton", "TitleMenu.OnClick DebugButton",
-				"type StageInput 2", "type LvInput 4", "type WeaponInput 3", "type ArmorInput",
+				"type StageInput 2", "type LvInput 12", "type WeaponInput 3", "type ArmorInput",
 				"DebugPlay.StageId", "DebugPlay.Level", "DebugPlay.WeaponId", "DebugPlay.ArmorId", "DebugPlay.OnClick");
 			var user = Game.User;
-			Assert.Equal(new[] { 2, 4, 3, 2 }, new[] { user.stage_id, user.lv, user.weapon_id, user.armor_id });
+			Assert.Equal(new[] { 2, 10, 3, 2 }, new[] { user.stage_id, user.lv, user.weapon_id, user.armor_id }); // the last level of the table
 			Assert.True(user.hpMax > 20);
 		}
 		finally { DebugPlayData.active = false; }

@@ -117,6 +117,9 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static ScreenOrientation orientation { get; set; }
+
+		/// The screen's size in pixels (a setting).
+		public static int width = 720, height = 1280;
 	}
 
 	public static class Application

@@ -122,6 +122,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 
 	public void PlayReward(AdType type) {
 		this.target = type;
+		this.result = false;
 
 		mr.setMovieRewardSrcObject(this.gameObject);
 		if (mr.isPreparedMovieReward()) {
@@ -143,6 +144,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 
 	public void PlayInterstitial(AdType type) {
 		this.target = type;
+		this.result = false;
 		mi.setMovieInterstitialSrcObject(this.gameObject);
 		if (mi.isPreparedMovieInterstitial()) {
 			mi.playMovieInterstitial();
@@ -251,6 +253,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 			case AdType.Alchemy:
 				break;
 			case AdType.Coin:
+			case AdType.ContinueCoin:
 				this.manager.State.ChangeState(new InGameStateProgress());
 				break;
 			}

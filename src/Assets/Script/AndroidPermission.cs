@@ -4,4 +4,5 @@
 public enum AndroidPermission
 {
 	WRITE_EXTERNAL_STORAGE,
+	READ_EXTERNAL_STORAGE,
 }

@@ -54,7 +54,7 @@ public static class AndroidUtil {
     public static bool writeableExternalStorage {
         get {
             if (apiLevel >= VERSION_CODE_K) {
-                return true;
+                return getExternalStorageState() == "mounted";
             } else if ((getExternalStorageState() == "mounted")
                 && checkSelfPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE)) {
                 return true;
@@ -70,11 +70,12 @@ public static class AndroidUtil {
     public static bool readableExternalStorage {
         get {
             if (apiLevel >= VERSION_CODE_K) {
-                return true;
+                var state = getExternalStorageState();
+                return state == "mounted" || state == "mounted_ro";
             } else {
                 var state = getExternalStorageState();
                 if ((state == "mounted" || state == "mounted_ro")) {
-                    if (checkSelfPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE)) {
+                    if (checkSelfPermission(AndroidPermission.READ_EXTERNAL_STORAGE) || checkSelfPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE)) {
                         return true;
                     }
                 }

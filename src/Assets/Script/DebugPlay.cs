@@ -17,35 +17,39 @@ public class DebugPlay : MonoBehaviour {
 	[SerializeField] private UnityEngine.UI.InputField armor;
 
 	public void StageId() {
-		if (this.stage.text == string.Empty) {
+		int value;
+		if (!int.TryParse(this.stage.text, out value)) {
 			return;
 		}
 
-		DebugPlayData.stageId = int.Parse(this.stage.text);
+		DebugPlayData.stageId = value;
 	}
 
 	public void Level() {
-		if (this.lv.text == string.Empty) {
+		int value;
+		if (!int.TryParse(this.lv.text, out value)) {
 			return;
 		}
 
-		DebugPlayData.level = int.Parse(this.lv.text);
+		DebugPlayData.level = value;
 	}
 
 	public void WeaponId() {
-		if (this.weapon.text == string.Empty) {
+		int value;
+		if (!int.TryParse(this.weapon.text, out value)) {
 			return;
 		}
 
-		DebugPlayData.weaponId = int.Parse(this.weapon.text);
+		DebugPlayData.weaponId = value;
 	}
 
 	public void ArmorId() {
-		if (this.armor.text == string.Empty) {
+		int value;
+		if (!int.TryParse(this.armor.text, out value)) {
 			return;
 		}
 
-		DebugPlayData.armorId = int.Parse(this.armor.text);
+		DebugPlayData.armorId = value;
 	}
 
 	public void OnClick () {

@@ -63,7 +63,7 @@ public class ScenarioManager : SingletonMonoBehaviour<ScenarioManager> {
 				this.Text.text = scene.message;
 			}
 		}
-
+		this.inputEnable = true;
 	}
 
 	public IEnumerator End() {
@@ -92,10 +92,10 @@ public class ScenarioManager : SingletonMonoBehaviour<ScenarioManager> {
 
 		switch (transform.name) {
 		case "NextButton":
+			this.inputEnable = false;
 			this.audio.SE(SEType.Click, isFade: true, time: 0.1f);
 			if (this.scenarios.hasNext) {
 				StartCoroutine(Next());
-				this.inputEnable = true;
 			}
 			else {
 				StartCoroutine(End());

@@ -50,8 +50,8 @@ namespace App.Model.Master {
             int res = Rand( min, max );
             return res < target;
         }
+        static System.Random rnd = new System.Random();
         public static int Rand( int min=0, int max=100 ){
-            System.Random rnd = new System.Random();
             return rnd.Next(min,max);
         }
     }

@@ -10,8 +10,8 @@ namespace App.Model.Master {
         public int ratio{ get{ return Get<int>("ratio"); } }
 
         public int getCoin {
-            get { System.Random rnd = new System.Random();
-                    return rnd.Next(min,max);
+            get {
+                    return Util.Rand(min,max);
             }
         }
 

@@ -303,7 +303,7 @@ namespace App.Model.User
 				{
 					return null;
 				}
-				uint remain =System.Convert.ToUInt32( this.alchemy_end_time ) - Util.GetTimeStamp();
+				uint remain =(uint)System.Math.Max( (long)System.Convert.ToUInt32( this.alchemy_end_time ) - Util.GetTimeStamp() , 0 );
 				return string.Format("時間 {0:D2}:{1:D2}", remain / 60 , remain % 60 );
 			}
 		}
@@ -535,7 +535,10 @@ namespace App.Model.User
 			while ( this.lv < lv )
 			{
 				this.exp = Levels.GetNextExp( this.lv );
-				this.TryLevelUp( false );
+				if ( !this.TryLevelUp( false ).result )
+				{
+					break;
+				}
 			}
 		}
 		/// <summary>
@@ -659,6 +662,7 @@ namespace App.Model.User
 				return false;
 			}
 			this.base_hpMax -= cost;
+			this.hp = UnityEngine.Mathf.Min( this.hp , this.hpMax );
 			return true;
 		}
 

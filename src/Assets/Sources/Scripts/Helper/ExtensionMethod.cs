@@ -165,7 +165,8 @@ public static class ExtensionMethod
 	{
 		RectTransform cancasTransform = canvas.GetComponent<RectTransform>();
 		//LocalPositionをもらう。(Viewport左下原点/左上にいくほど1)
-		Vector3 localPosition = canvas.worldCamera.ScreenToViewportPoint(position);
+		Vector3 localPosition = canvas.worldCamera != null ? canvas.worldCamera.ScreenToViewportPoint(position)
+		                        : new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
 		//LocalPositionに基づいて、(pivotを考慮してCanvas左下原点/左上にいくほどpixelが大きい)
 		Vector3 canvasPosition = new Vector3(localPosition.x * cancasTransform.sizeDelta.x - (cancasTransform.sizeDelta.x * .5f),
 		                               localPosition.y * cancasTransform.sizeDelta.y - (cancasTransform.sizeDelta.y * .5f),

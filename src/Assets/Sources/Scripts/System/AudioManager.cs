@@ -129,8 +129,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 	public IEnumerator RestartFade(float time = 0.5f)
 	{
 		isPousing = true;
-		yield return FadeIn(main, time, bgmInfo != null ? bgmInfo.volume : 1.0f);
 		Restart(0.0f, false);
+		yield return FadeIn(main, time, bgmInfo != null ? bgmInfo.volume : 1.0f);
 		isPousing = false;
 	}
 

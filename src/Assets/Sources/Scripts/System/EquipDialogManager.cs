@@ -88,6 +88,8 @@ public class EquipDialogManager : SingletonMonoBehaviour<EquipDialogManager>
 
 	public void Close()
 	{
+		Object.Destroy(this.imgBefore.sprite);
+		Object.Destroy(this.imgAfter.sprite);
 		this.root.gameObject.SetActive(false);
 		this.dialogDescription = null;
 	}

@@ -200,11 +200,11 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
                 Message.text = resultGroup.param.comment;
                 Coin.text = string.Format ("銀貨： {0}枚", resultGroup.param.coin);
                 Time.text = string.Format ("時間： {0}秒", resultGroup.param.time);
+                DoButton.color = new Color (1.0f, 1.0f, 1.0f, 1.0f);
             } else {
                 Message.text = "この組み合わせは設定されていない・・・";
+                DoButton.color = new Color (0.5f, 0.5f, 0.5f, 1.0f);
             }
-
-            DoButton.color = new Color (1.0f, 1.0f, 1.0f, 1.0f);
         } else {
             Message.text = "錬金は2種類の素材が必要だ・・・";
             DoButton.color = new Color (0.5f, 0.5f, 0.5f, 1.0f);
@@ -350,7 +350,9 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
 
     public void FinishResult (bool se = true)
     {
-        audio.SE (SEType.Click, true, 0.1f);
+        if (se) {
+            audio.SE (SEType.Click, true, 0.1f);
+        }
 
         user.FinishAlchemy ();
         stat = STATE.SELECT;
