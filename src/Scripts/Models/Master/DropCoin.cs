@@ -10,8 +10,7 @@ namespace App.Model.Master {
         public int ratio{ get{ return Get<int>("ratio"); } }
 
         public int getCoin {
-            get {
-                    return Util.Rand(min,max);
+            get { return Util.Rand(min,max);
             }
         }
 
