@@ -153,7 +153,7 @@ public class InGameManager : SingletonMonoBehaviour<InGameManager>
 
         TitleMask.SetActive(false);
         TitleText.text = string.Format("Stage{0}\n\n{1}", user.stage_id, user.MasterStage.name);
-        var ps = (Sprite)SingletonMonoBehaviour<ResourceManager>.GetInstance().LoadResource<Sprite>(user.MasterStage.bossResource);
+        var ps = SingletonMonoBehaviour<ResourceManager>.GetInstance().LoadResource<Sprite>(user.MasterStage.bossResource);
         TitleImage.sprite = Instantiate<Sprite>(ps);
 
         yield return transitionObj.GetComponent<TransitionManager>().FadeIn(0.5f);

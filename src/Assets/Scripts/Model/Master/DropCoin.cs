@@ -16,9 +16,9 @@ namespace App.Model.Master {
 
         public static string GetPath( int num ){
             if( num >= 5 ){
-                return string.Format("item/item_{0:D2}",(int)2);
+                return string.Format("item/item_{0:D2}",2);
             }else{
-                return string.Format("item/item_{0:D2}",(int)1);
+                return string.Format("item/item_{0:D2}",1);
             }
         }
     }

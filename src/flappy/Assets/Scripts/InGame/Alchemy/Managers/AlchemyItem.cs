@@ -60,7 +60,7 @@ public class AlchemyItem : MonoBehaviour {
         this.is_scrap = is_scrap;
 
         var resource = SingletonMonoBehaviour<ResourceManager>.GetInstance ().LoadResource<Sprite>(item.Master.resourcePath);
-        image.sprite = (Sprite)Instantiate (resource);
+        image.sprite = Instantiate (resource);
 
         SetNum ();
     }

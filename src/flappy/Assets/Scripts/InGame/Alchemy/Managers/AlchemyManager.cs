@@ -194,8 +194,8 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
         if (Item1.selectedItem != null && Item2.selectedItem != null) {
             Debug.Log (Item1.selectPoint);
             Debug.Log (Item2.selectPoint);
-            Debug.Log ((int)Mathf.Max ((float)System.Math.Round((float)(Item1.selectPoint + Item2.selectPoint), System.MidpointRounding.AwayFromZero), 1));
-            resultGroup = Alchemys.CreateGroup ((int)Mathf.Max((float)System.Math.Round((float)(Item1.selectPoint + Item2.selectPoint), System.MidpointRounding.AwayFromZero), 1));
+            Debug.Log ((int)Mathf.Max ((float)System.Math.Round(Item1.selectPoint + Item2.selectPoint, System.MidpointRounding.AwayFromZero), 1));
+            resultGroup = Alchemys.CreateGroup ((int)Mathf.Max((float)System.Math.Round(Item1.selectPoint + Item2.selectPoint, System.MidpointRounding.AwayFromZero), 1));
             if (resultGroup.param != null && resultGroup.list.Count > 0) {
                 Message.text = resultGroup.param.comment;
                 Coin.text = string.Format ("銀貨： {0}枚", resultGroup.param.coin);
@@ -276,7 +276,7 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
 
         var item = SingletonMonoBehaviour<ResourceManager>.GetInstance().LoadResource<Sprite>(user.AlchemyItem.resourcePath);
 
-        ResultItem.sprite = (Sprite)Instantiate (item);
+        ResultItem.sprite = Instantiate (item);
         ResultItemName.text = user.AlchemyItem.name;
 
         if (user.AlchemyItem.isWeapon) {

@@ -11,7 +11,7 @@ public class AlchemySelectItem : MonoBehaviour {
 
     public float selectPoint {
         get {
-            return (float)selectedItem.item.Master.point * (float)selectedItem.num;
+            return selectedItem.item.Master.point * selectedItem.num;
         }
     }
 
@@ -72,7 +72,7 @@ public class AlchemySelectItem : MonoBehaviour {
         this.selectedItem = selectedItem;
 
         var resource = SingletonMonoBehaviour<ResourceManager>.GetInstance().LoadResource<Sprite>(selectedItem.item.Master.resourcePath);
-        image.sprite = (Sprite)Instantiate (resource);
+        image.sprite = Instantiate (resource);
         image.color = new Color (1.0f, 1.0f, 1.0f, 1.0f);
 
         text.text = string.Format("{0}\n{1}個", selectedItem.item.Master.name, selectedItem.num);

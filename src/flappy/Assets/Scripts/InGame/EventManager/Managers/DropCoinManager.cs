@@ -9,6 +9,6 @@ public class DropCoinManager : EventManagerBase<DropCoinManager> {
     public void Set (int num)
     {
         var sprite = SingletonMonoBehaviour<ResourceManager>.GetInstance().LoadResource<Sprite>(DropCoin.GetPath(num));
-        image.sprite = (Sprite)Instantiate (sprite);
+        image.sprite = Instantiate (sprite);
     }
 }

@@ -21,7 +21,7 @@ public class DropItemManager : EventManagerBase<DropItemManager> {
         inGameManager.InputEnable = false;
 
         var resource = SingletonMonoBehaviour<ResourceManager>.GetInstance().LoadResource<Sprite>(item.resourcePath);
-        image.sprite = (Sprite)Instantiate (resource);
+        image.sprite = Instantiate (resource);
 
         switch (item.type) {
         case ItemType.Weapon:
