@@ -289,11 +289,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 		case AdType.ContinueCoin: {
 				this.manager.InputEnable = false;
 				var rand = new System.Random();
-				var tmp = rand.Next(10, 16);
-				user.coin += tmp;
+				var coin = rand.Next(10, 16);
+				user.coin += coin;
 				this.playerUnit.Refresh();
 				var dialog = new DialogDescription() {
-					text = string.Format("銀貨 {0}枚を入手した", tmp),
+					text = string.Format("銀貨 {0}枚を入手した", coin),
 					title = "結果",
 					yesOnly = true,
 					onComplete = (result) => {

@@ -22,7 +22,7 @@ public class InGameStateAdCoin : InGameState
 
     private void Process()
     {
-        var text = string.Format("今動画視聴すると\n銀貨が手に入るみたいだ。\nなるべく軍資金は\n多くあった方がいい。\n見てみようか？\n\n※10枚〜15枚ランダム入手");
+        var text = "今動画視聴すると\n銀貨が手に入るみたいだ。\nなるべく軍資金は\n多くあった方がいい。\n見てみようか？\n\n※10枚〜15枚ランダム入手";
         var d = new DialogDescription()
         {
             text = text,

@@ -98,7 +98,6 @@ namespace App.Model.Master {
 
         public static void Init(){
             list = new List<T>();
-            Type type = typeof(T);
             FetchFile();
         }
 

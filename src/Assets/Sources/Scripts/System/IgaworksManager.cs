@@ -38,8 +38,7 @@ public class IgaworksManager : SingletonMonoBehaviour<IgaworksManager>
 	}
 	public void Purchase(App.Model.Master.PurchaseItem item)
 	{
-		string eff = System.Enum.GetName (typeof(App.Model.Master.PurchaseItemEffectType), item.effect_type);
-		string campaignGrpKey = eff;
+		string campaignGrpKey = System.Enum.GetName (typeof(App.Model.Master.PurchaseItemEffectType), item.effect_type);
 		IgaworksUnityPluginAOS.Adbrix.purchase(item.id.ToString(), item.store_id, item.name, item.price,
 		                                       1, IgaworksUnityPluginAOS.Adbrix.Currency.KR_KRW, campaignGrpKey);
 	}

@@ -45,7 +45,7 @@ public class ShopManager : EventManagerBase<ShopManager> {
 	public void Select( ShopItem item ){
         audio.SE(SEType.Click,true,0.1f);
 		if( item.soldout ){
-			Message.text = string.Format("すまないが、売り切れだ。");
+			Message.text = "すまないが、売り切れだ。";
 			return;
 		}
 		selected = item;

@@ -140,7 +140,7 @@ public class InGameStatePlayerTurn : InGameState {
 
         case AttackType.SpecialA:
             if (!user.CanBetHp (1)) {
-                message.AddMessage (string.Format ("最大HPが足りない"), 0.75f);
+                message.AddMessage ("最大HPが足りない", 0.75f);
                 yield return message.Wait ();
                 manager.InputEnable = true;
                 yield break;
@@ -155,7 +155,7 @@ public class InGameStatePlayerTurn : InGameState {
 
         case AttackType.SpecialB:
             if (!user.CanBetHp (3)) {
-                message.AddMessage (string.Format ("最大HPが足りない"), 0.75f);
+                message.AddMessage ("最大HPが足りない", 0.75f);
                 yield return message.Wait ();
                 manager.InputEnable = true;
                 yield break;
