@@ -28,7 +28,7 @@ public class InGameStateAdCoin : InGameState
             text = text,
             onComplete = (DialogResult result) =>
             {
-                if(result == DialogResult.YES)
+                if(result == DialogResult.Yes)
                 {
                     ad.PlayReward(AdType.Coin);
                 }

@@ -61,7 +61,7 @@ public class InGameStateEnemyTurn : InGameState
             {
                 text = "やられてしまった。。\n動画を見ればHP最大で復活出来るようだ。\n試してみようか・・？\n\n※ 復活は1ステージ一回のみ",
                 onComplete = (DialogResult result) => {
-                    if (result == DialogResult.YES)
+                    if (result == DialogResult.Yes)
                     {
                         ad.PlayReward(AdType.Continue);
                     }

@@ -1,10 +1,8 @@
 /// <summary>
-/// ダイアログの結果(YES と Ok は Yes の別名)
+/// ダイアログの結果
 /// </summary>
 public enum DialogResult
 {
 	Yes,
 	No,
-	YES = Yes,
-	Ok = Yes,
 }

@@ -235,7 +235,7 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
                     var desc = new DialogDescription (){
                         text = "銀貨が足りないようだ。\n\n悪魔の囁きが聞こえる。\n動画視聴をオススメのようだ。\n\n見ても錬成出来る保証は無いが\n見てみようか？\n\n※銀貨10枚〜15枚ランダム入手\nイベント中一回のみ",
                         onComplete = (result) => {
-                            if(result == DialogResult.Ok) {
+                            if(result == DialogResult.Yes) {
                                 ad.PlayReward(AdType.AlchemyCoin);
                                 lookedAd = true;
                             }
@@ -308,7 +308,7 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
             type = user.AlchemyItem.type,
             from = EquipDialogFrom.ALCHEMY,
             onComplete = (result) => {
-                if(result == DialogResult.Ok) {
+                if(result == DialogResult.Yes) {
                     user.ChangeEquip(user.AlchemyItem);
                     FinishResult(false);
                     unit.Refresh();
@@ -362,7 +362,7 @@ public class AlchemyManager : EventManagerBase<AlchemyManager> {
     public void Shorting ()
     {
         var desc = new DialogDescription () { text = "今動画視聴すると\n一時間錬成時間が短縮するらしい。\n時は金なりとも言うが。。。\n見てみようか？", onComplete = (result) => {
-                if(result == DialogResult.Ok) {
+                if(result == DialogResult.Yes) {
                     ad.PlayReward(AdType.Alchemy);
                 }
 

@@ -60,7 +60,7 @@ public class DropItemManager : EventManagerBase<DropItemManager> {
             type = item.type,
             from = EquipDialogFrom.DROP,
             onComplete = (result) => {
-                if(result == DialogResult.Ok) {
+                if(result == DialogResult.Yes) {
                     user.ChangeEquip(item);
                     unit.Refresh();
                     item = null;

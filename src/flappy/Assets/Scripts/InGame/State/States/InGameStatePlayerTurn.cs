@@ -53,7 +53,7 @@ public class InGameStatePlayerTurn : InGameState {
                 var desc = new DialogDescription (){
                     text = message,
                     onComplete = (result) => {
-                        if (result == DialogResult.Ok) {
+                        if (result == DialogResult.Yes) {
                             manager.StartCoroutine (Attack (AttackType.SpecialA));
                         } else {
                             manager.InputEnable = true;
@@ -72,7 +72,7 @@ public class InGameStatePlayerTurn : InGameState {
                 var desc = new DialogDescription (){
                     text = message,
                     onComplete = (result) => {
-                        if (result == DialogResult.Ok) {
+                        if (result == DialogResult.Yes) {
                             manager.StartCoroutine (Attack (AttackType.SpecialB));
                         } else {
                             manager.InputEnable = true;
