@@ -307,7 +307,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 										PlayReward(AdType.ContinueCoin);
 									}
 									else {
-										Play(show_ratio: 3);
+										Play(show_ratio: AD_TRIGGER.COIN_DEATH);
 										this.manager.State.ChangeState(new InGameStateProgress());
 										this.manager.InputEnable = true;
 									}

@@ -14,7 +14,7 @@ public class TitleLoading : MonoBehaviour {
 	public IEnumerator Toggle() {
 		while (this.gameObject.activeInHierarchy) {
 			yield return new WaitForSeconds(1f);
-			this.text.text = this.toggle[(this.count++) % 4];
+			this.text.text = this.toggle[(this.count++) % this.toggle.Length];
 		}
 	}
 }
