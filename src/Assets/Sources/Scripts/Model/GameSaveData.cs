@@ -26,7 +26,7 @@ public class GameSaveData
 	#region Purchase
 	public bool HasPurchaseId(int id){
 		var result = purchaseIds.Find(x => x == id);
-		return result > 0;
+		return !ReferenceEquals(null, result) && result > 0;
 	}
 	
 	public PurchaseSummary AddPurchaseId(int id){
