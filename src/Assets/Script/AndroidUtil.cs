@@ -69,11 +69,10 @@ public static class AndroidUtil {
     /// </summary>
     public static bool readableExternalStorage {
         get {
+            var state = getExternalStorageState();
             if (apiLevel >= VERSION_CODE_K) {
-                var state = getExternalStorageState();
                 return state == "mounted" || state == "mounted_ro";
             } else {
-                var state = getExternalStorageState();
                 if ((state == "mounted" || state == "mounted_ro")) {
                     if (checkSelfPermission(AndroidPermission.READ_EXTERNAL_STORAGE) || checkSelfPermission(AndroidPermission.WRITE_EXTERNAL_STORAGE)) {
                         return true;
